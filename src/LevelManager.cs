@@ -50,8 +50,9 @@ public class LevelManager : MonoBehaviour {
 	{
 		
 		// Cleared on every level start because GameManager outlives the scene, so a previous
-		// "Loose" would otherwise carry into a retry.
+		// "Loose" or rival crash would otherwise carry into a retry.
 		GameManager.Instance.GameStatus = null;
+		GameManager.Instance.isAiCarCrashed = false;
 
 		#region LEVELCHECK AND OTHER STUFF
 		if (Levels [Current - 1].isTimeBased) {
@@ -216,19 +217,19 @@ public class LevelManager : MonoBehaviour {
 		CancelInvoke ();
 		SFX_Elements.CoundDownSFX.SetActive (false);
 		Time.timeScale = 1f;
-		if (GameManager.Instance.GameStatus == "Loose") {
+		if (Objectives > 0) {
 			Game_Elements.LevelFailed.SetActive (true);
 			ShowAds (3);
 		} else {
 			UpdateLevel ();
 			OnAddScoreToLeaderBorad ();	
-			// After the last level the final panel replaces the normal one, and chained mode
-			// records its completion.
+			// After the last level the final panel replaces the normal one, and finishing basic
+			// mode unlocks chained mode.
 			if (Current == Levels.Length) {
 
 
 				Game_Elements.FinalComplete.SetActive (true);
-				if (GameManager.Instance.isChainedMode) {
+				if (!GameManager.Instance.isChainedMode) {
 					Preferences.Instance.IsChainedOn = 1;
 				} 
 			}
@@ -382,4 +383,27 @@ public class LevelManager : MonoBehaviour {
 		}
 	}
 
+}
+
+[System.Serializable]
+public class Level_Data {
+	public bool			isTimeBased;
+	public Transform	SpawnPoint;
+	public GameObject	LevelObject;
+	public int			Objective;
+	public float		LevelTime;
+	public string		Instruction;
+}
+
+[System.Serializable]
+public class Game_Dialogues {
+	public GameObject	Timer, Instruction_Panel, GameExit, LevelFailed, LevelComplete, FinalComplete, LoadingScreen;
+	public Text			Timer_txt, InstructionText;
+}
+
+[System.Serializable]
+public class SFX_Objects {
+	public GameObject	CoundDownSFX, Background_SFX;
+	public AudioSource	FXAudioSource;
+	public AudioClip	LevelCompleteSFX, LevelFailedSFX;
 }

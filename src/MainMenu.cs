@@ -9,6 +9,7 @@ public class MainMenu : MonoBehaviour {
 	public GameObject ExitDialog;	private bool ifScene ;	private string sceneName = "BusSelection";
 	// Use this for initialization
 	void Start () {
+		PlayGamesPlatform.Activate ();
 		Application.targetFrameRate = 60;
 		// Gameplay can leave timeScale at 0 and audio paused when returning here, so both are
 		// reset.

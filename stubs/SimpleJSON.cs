@@ -1,0 +1,2 @@
+// Stands in for the SimpleJSON library: the scripts only name its namespace, nothing in it is called.
+namespace SimpleJSON { }
