@@ -23,7 +23,7 @@ public class AIexplosion : MonoBehaviour
             GetComponent<RCC_CarControllerV3>().ApplyEngineSound(0f);
             gameObject.transform.GetChild(0).gameObject.SetActive(true);
             GameObject Explode = Instantiate(Explosion, this.transform.position, this.transform.rotation);
-            Explosion.SetActive(true);
+            Explode.SetActive(true);
             Allref.FXCarBlast.Play();
             foreach(GameObject Part in carPart)
             {

@@ -39,7 +39,7 @@ public class explosion : MonoBehaviour
 			// the gameplay camera one second after that.
 			StartCoroutine (stopCamAnim());
 			GameObject exp = Instantiate (Explosion, transform.position, transform.rotation)as GameObject;
-			Explosion.SetActive (true);
+			exp.SetActive (true);
 			Allref.FXCarBlast.Play ();
 			foreach (GameObject part in carPart){
 				// Detached so the parts fly free of the car's transform.

@@ -266,7 +266,7 @@ public class JobTests {
 		Program.Hit ("Car2", "Ball1");
 		Assert.False (Find ("Car2").GetComponent<RCC_CarControllerV3> ().enabled || Shown ("RCCCamera"));
 		Assert.Equal (0.1f, Time.timeScale);
-		Assert.True (Shown ("CarCam2") && Shown ("Car2Fire") && Shown ("Car2Explosion") && Find ("CarBlast").GetComponent<AudioSource> ().isPlaying);
+		Assert.True (Shown ("CarCam2") && Shown ("Car2Fire") && Shown ("Car2Explosion(Clone)") && Find ("CarBlast").GetComponent<AudioSource> ().isPlaying);
 		Assert.Equal ("CamAnim", Find ("CarCam2").GetComponent<Animator> ().state);
 		var part = Find ("Car2Part1");
 		Assert.Null (part.transform.parent);
@@ -293,7 +293,7 @@ public class JobTests {
 		Program.Hit ("AICar", "Ball1");
 		var rival = Find ("AICar");
 		Assert.False (rival.GetComponent<RCC_AICarController> ().enabled || rival.GetComponent<RCC_CarControllerV3> ().enabled);
-		Assert.True (Shown ("AICarFire") && Shown ("AICarExplosion") && Find ("AICarPart1").transform.parent == null);
+		Assert.True (Shown ("AICarFire") && Shown ("AICarExplosion(Clone)") && Find ("AICarPart1").transform.parent == null);
 		Assert.True (GameManager.Instance.isAiCarCrashed);
 	}
 
