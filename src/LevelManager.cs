@@ -28,7 +28,7 @@ public class LevelManager : MonoBehaviour {
 	public float 		LevelTime;
 	public int 			Objectives;
 	private AudioSource[] allAudioSource;
-	private bool isAIOff;
+	private bool isAIStarted;
 
 
 
@@ -375,9 +375,9 @@ public class LevelManager : MonoBehaviour {
 	{
 		// Runs once, and only in chained mode. It enables the AI controller on the object carrying
 		// AIexplosion.
-		if (!isAIOff) {
+		if (!isAIStarted) {
 			if (GameManager.Instance.isChainedMode) {
-				isAIOff = true;
+				isAIStarted = true;
 				FindObjectOfType<AIexplosion> ().GetComponent<RCC_AICarController> ().enabled = true;
 			}
 		}
