@@ -38,7 +38,7 @@ public class explosion : MonoBehaviour
 			// Two scaled seconds later this marks the loss and runs the level check, then restores
 			// the gameplay camera one second after that.
 			StartCoroutine (stopCamAnim());
-			GameObject exp = Instantiate (Explosion, transform.position, transform.rotation)as GameObject;
+			GameObject exp = Instantiate (Explosion, transform.position, transform.rotation);
 			exp.SetActive (true);
 			Allref.FXCarBlast.Play ();
 			foreach (GameObject part in carPart){
